@@ -10,6 +10,30 @@ using Google.Apis.Auth.OAuth2;
 namespace CalendarScreenSaver
 {
     /// <summary>
+    /// Windows starts a screen saver with /c (or /c:1234) to configure it, /p to preview it in a
+    /// small window and /s, or nothing, to show it.
+    /// </summary>
+    public partial class App : Application
+    {
+        private void Application_Startup(object sender, StartupEventArgs e)
+        {
+            string mode = e.Args.Length > 0 ? e.Args[0].ToLower() : "/s";
+            if (mode.StartsWith("/c"))
+            {
+                new SettingsWindow().Show();
+            }
+            else if (mode.StartsWith("/p"))
+            {
+                this.Shutdown();
+            }
+            else
+            {
+                new MainWindow().Show();
+            }
+        }
+    }
+
+    /// <summary>
     /// Settings live in CalendarScreenSaver\settings.dat under the Personal folder as two lines,
     /// user name first and calendar name second.
     /// </summary>
