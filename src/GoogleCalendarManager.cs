@@ -42,14 +42,15 @@ namespace CalendarScreenSaver
 
             // Tokens are cached in the "MyCalendar" file data store, keyed by settings.UserName.
             // The first run for a user opens a browser for consent, and later runs reuse the
-            // stored token.
+            // stored token. The rest runs on a pool thread, since MainWindow holds the UI thread in
+            // task.Result while it waits.
             UserCredential credential = await GoogleWebAuthorizationBroker.AuthorizeAsync(
                 clientSecrets,
                 new[] { Uri.EscapeUriString(CalendarService.Scope.Calendar) },
                 settings.UserName,
                 CancellationToken.None,
                 new FileDataStore("MyCalendar")
-                );
+                ).ConfigureAwait(false);
 
             // Create the service.
             CalendarService service = new CalendarService(new BaseClientService.Initializer()
