@@ -42,7 +42,7 @@ namespace CalendarScreenSaver
 
             // Tokens are cached in the "MyCalendar" file data store, keyed by settings.UserName.
             // The first run for a user opens a browser for consent, and later runs reuse the
-            // stored token. The rest runs on a pool thread, since MainWindow holds the UI thread in
+            // stored token. The rest does not wait for the UI thread, which MainWindow holds in
             // task.Result while it waits.
             UserCredential credential = await GoogleWebAuthorizationBroker.AuthorizeAsync(
                 clientSecrets,
@@ -74,6 +74,8 @@ namespace CalendarScreenSaver
                 // it.
                 request.TimeMin = DateTime.Now.StartOfWeek(DayOfWeek.Monday);
                 request.TimeMax = DateTime.Now.StartOfWeek(DayOfWeek.Monday).AddDays(7);
+                // Recurring events come as their single occurrences in the range.
+                request.SingleEvents = true;
                 var events = request.Execute().Items;
 
                 return new List<Google.Apis.Calendar.v3.Data.Event>(events);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 using System.Security.Cryptography.X509Certificates;
 
@@ -58,8 +59,9 @@ namespace CalendarScreenSaver
                 {
                     WpfScheduler.Event event2Add = new WpfScheduler.Event
                     {
-                        Start = myEvent.Start.DateTime.Value,
-                        End = myEvent.End.DateTime.Value,
+                        // An all-day event has only a date.
+                        Start = myEvent.Start.DateTime ?? DateTime.Parse(myEvent.Start.Date, CultureInfo.InvariantCulture),
+                        End = myEvent.End.DateTime ?? DateTime.Parse(myEvent.End.Date, CultureInfo.InvariantCulture),
                         Subject = myEvent.Summary,
                         Description = myEvent.Description,
                         Color = System.Windows.Media.Brushes.CornflowerBlue

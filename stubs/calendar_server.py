@@ -2,10 +2,11 @@
 # Stand-in for Google's Calendar server (Python 3 standard library only), for the tests.
 # Usage: calendar_server.py PORT DATA.json; it binds 127.0.0.1:PORT (0 takes a free port) and
 # prints its base URL first. DATA.json is a list of calendars:
-# {"id", "summary", "events": [{"summary", "description", "start": {"dateTime"}, "end": {"dateTime"}}]}
+# {"id", "summary", "events": [{"summary", "description", "start": {"dateTime"} or {"date"}, "end": ...,
+# "recurrence": ["RRULE:FREQ=DAILY or WEEKLY;INTERVAL=n;COUNT=n"] (optional)}]}
 import json
 import sys
-from datetime import datetime
+from datetime import datetime, timedelta
 from http.server import HTTPServer, BaseHTTPRequestHandler
 from urllib.parse import urlsplit, parse_qs, unquote
 
@@ -13,7 +14,25 @@ BASE = '/calendar/v3/'
 
 
 def parse_time(text):
-    return datetime.fromisoformat(text.replace('Z', '+00:00'))
+    # A date alone, as an all-day event has, is local midnight.
+    return datetime.fromisoformat(text.replace('Z', '+00:00')).astimezone()
+
+
+def occurrences(event, time_max):
+    """Start and end of each occurrence that starts before time_max, at the same local time."""
+    start, end = (parse_time(event[k].get('dateTime') or event[k]['date']) for k in ('start', 'end'))
+    rule = dict(p.split('=') for p in event['recurrence'][0][len('RRULE:'):].split(';')) if 'recurrence' in event else {'FREQ': 'DAILY', 'COUNT': '1'}
+    step = timedelta(days=int(rule.get('INTERVAL', 1)) * {'DAILY': 1, 'WEEKLY': 7}[rule['FREQ']])
+    count, n = int(rule.get('COUNT', 0)) or None, 0
+    while start < time_max and n != count:
+        yield start, end
+        n += 1
+        start, end = ((t.replace(tzinfo=None) + step).astimezone() for t in (start, end))
+
+
+def instance(event, start, end):
+    when = lambda like, t: {'dateTime': t.isoformat()} if 'dateTime' in like else {'date': t.date().isoformat()}
+    return dict({k: v for k, v in event.items() if k != 'recurrence'}, start=when(event['start'], start), end=when(event['end'], end))
 
 
 class Handler(BaseHTTPRequestHandler):
@@ -31,8 +50,12 @@ class Handler(BaseHTTPRequestHandler):
                 query = parse_qs(url.query)
                 time_min = parse_time(query['timeMin'][0])
                 time_max = parse_time(query['timeMax'][0])
-                items = [e for e in calendar['events']
-                         if parse_time(e['end']['dateTime']) > time_min and parse_time(e['start']['dateTime']) < time_max]
+                # Without singleEvents=true a recurring event comes once, as written, with its first start.
+                single = query.get('singleEvents', ['false'])[0] == 'true'
+                items = []
+                for e in calendar['events']:
+                    found = [instance(e, s, t) for s, t in occurrences(e, time_max) if t > time_min]
+                    items += found if single else [e] if found else []
                 return self.answer(200, {'items': items})
         self.answer(404, {'error': 'not found'})
 

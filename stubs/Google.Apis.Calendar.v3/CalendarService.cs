@@ -126,6 +126,9 @@ namespace Google.Apis.Calendar.v3
             [RequestParameter("timeMax", RequestParameterType.Query)]
             public DateTime? TimeMax { get; set; }
 
+            [RequestParameter("singleEvents", RequestParameterType.Query)]
+            public bool? SingleEvents { get; set; }
+
             public override string MethodName
             {
                 get { return "list"; }
@@ -147,6 +150,7 @@ namespace Google.Apis.Calendar.v3
                 RequestParameters.Add("calendarId", new Parameter { Name = "calendarId", IsRequired = true, ParameterType = "path" });
                 RequestParameters.Add("timeMin", new Parameter { Name = "timeMin", IsRequired = false, ParameterType = "query" });
                 RequestParameters.Add("timeMax", new Parameter { Name = "timeMax", IsRequired = false, ParameterType = "query" });
+                RequestParameters.Add("singleEvents", new Parameter { Name = "singleEvents", IsRequired = false, ParameterType = "query" });
             }
         }
     }

@@ -43,6 +43,9 @@ namespace Google.Apis.Calendar.v3.Data
 
     public class EventDateTime
     {
+        [JsonProperty("date")]
+        public string Date { get; set; }
+
         [JsonProperty("dateTime")]
         public System.DateTime? DateTime { get; set; }
     }

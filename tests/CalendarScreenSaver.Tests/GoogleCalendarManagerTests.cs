@@ -23,7 +23,9 @@ namespace CalendarScreenSaver.Tests
             File.WriteAllText(dataFile, "[{\"id\": \"work@group\", \"summary\": \"Work\", \"events\": ["
                 + Event("Planning", monday.AddDays(2).AddHours(10), monday.AddDays(2).AddHours(11)) + ", "
                 + Event("Last week", monday.AddDays(-1).AddHours(10), monday.AddDays(-1).AddHours(11)) + ", "
-                + Event("Next week", monday.AddDays(7), monday.AddDays(7).AddHours(1))
+                + Event("Next week", monday.AddDays(7), monday.AddDays(7).AddHours(1)) + ", "
+                + "{\"summary\": \"Holiday\", \"start\": {\"date\": \"" + monday.AddDays(3).ToString("yyyy-MM-dd") + "\"}, \"end\": {\"date\": \"" + monday.AddDays(4).ToString("yyyy-MM-dd") + "\"}}, "
+                + "{\"recurrence\": [\"RRULE:FREQ=WEEKLY\"], " + Event("Swim", monday.AddDays(-13).AddHours(7), monday.AddDays(-13).AddHours(8)).Substring(1)
                 + "]}, {\"id\": \"home\", \"summary\": \"Home\", \"events\": []}]");
 
             // The token a first consent would have stored, so that AuthorizeAsync opens no browser.
@@ -49,11 +51,16 @@ namespace CalendarScreenSaver.Tests
                 var manager = new GoogleCalendarManager();
 
                 var events = await manager.GetMyEventsAsync(new Settings { UserName = user, CalendarName = " work " });
-                var found = Assert.Single(events);
+                Assert.Equal(3, events.Count);
+                var found = events[0];
                 Assert.Equal("Planning", found.Summary);
                 Assert.Equal("about Planning", found.Description);
                 Assert.Equal(monday.AddDays(2).AddHours(10), found.Start.DateTime);
                 Assert.Equal(monday.AddDays(2).AddHours(11), found.End.DateTime);
+                // An all-day event has only dates, and a weekly one comes as this week's occurrence.
+                Assert.Null(events[1].Start.DateTime);
+                Assert.Equal(monday.AddDays(3).ToString("yyyy-MM-dd"), events[1].Start.Date);
+                Assert.Equal(monday.AddDays(1).AddHours(7), events[2].Start.DateTime);
 
                 Assert.Null(await manager.GetMyEventsAsync(new Settings { UserName = user, CalendarName = "Gym" }));
             }
